@@ -23,8 +23,8 @@ namespace sdraw_w3c
             RawLog rl = new RawLog(args[1]);
             StreamWriter sw = new StreamWriter(args[2], false, Encoding.ASCII);
 
-            AssemblyName AssemblyName = Assembly.GetExecutingAssembly().GetName();
-            sw.WriteLine("#Software: " + AssemblyName.Name + " " + AssemblyName.Version.ToString());
+            AssemblyName assemblyName = Assembly.GetExecutingAssembly().GetName();
+            sw.WriteLine("#Software: " + assemblyName.Name + " " + assemblyName.Version.ToString());
             sw.WriteLine("#Version: 1.0");
             sw.WriteLine("#Date: " + LogDate.ToString("yyyy-MM-dd") + " 00:00:00");
             sw.WriteLine("#Fields: date time c-ip cs-host x-qtype x-qclass x-rd x-opcode");
