@@ -9,7 +9,7 @@ namespace sdraw_w3c
 {
     class Program
     {
-        static DateTime LogDate = new DateTime(0);
+        static DateTime LogDate = DateTime.MinValue;
 
         static void Main(string[] args)
         {
